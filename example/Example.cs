@@ -219,6 +219,8 @@ public class Race
 	{
 		Race race = Build();
 		Console.WriteLine("110 m hurdles. Commands: wait S, start, boost1, boost2, tap X, seq X, space.");
+		race.Frame();
+		race.Print();
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
