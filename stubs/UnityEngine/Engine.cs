@@ -176,7 +176,9 @@ namespace UnityEngine
 		{
 			foreach (Component component in target.m_components.ToArray())
 			{
-				if (on && !component.m_live)
+				if (!on)
+					component.m_live = false;
+				else if (!component.m_live)
 				{
 					if (!component.m_awoken)
 					{
@@ -186,7 +188,6 @@ namespace UnityEngine
 					component.m_live = true;
 					component.Send("OnEnable");
 				}
-				component.m_live = on;
 			}
 			foreach (Transform child in target.transform.m_children.ToArray())
 				if (child.gameObject.activeSelf)
