@@ -61,9 +61,11 @@ public class RaceTests
 		Assert.Null(m_race.Do("start"));
 	}
 
+	List<string> SortedLabels() { return m_race.ShownLabels().Select(t => t.text).OrderBy(t => t).ToList(); }
+
 	void TapInOrder()
 	{
-		foreach (string label in m_race.ShownLabels().Select(t => t.text).OrderBy(t => t).ToList())
+		foreach (string label in SortedLabels())
 			Assert.Null(m_race.Do("tap " + label));
 	}
 
@@ -142,7 +144,7 @@ public class RaceTests
 	public void TappingTheLabelsInOrder_PlaysTheCorrectSoundEachTime_AndClearsTheNextHurdle()
 	{
 		StartAfterGo();
-		Assert.Contains(string.Concat(m_race.ShownLabels().Select(t => t.text).OrderBy(t => t)), new[] { "ABC", "123" });
+		Assert.Contains(string.Concat(SortedLabels()), new[] { "ABC", "123" });
 		TapInOrder();
 		Assert.EndsWith("GO cue|correct|correct|correct", Sounds());
 		Assert.Empty(m_race.ShownLabels());
@@ -153,7 +155,7 @@ public class RaceTests
 	public void TapButtonText_ChecksEachTapAgainstItsPositionAlone()
 	{
 		StartAfterGo();
-		Assert.Null(m_race.Do("tap " + m_race.ShownLabels().Select(t => t.text).OrderBy(t => t).ElementAt(1)));
+		Assert.Null(m_race.Do("tap " + SortedLabels()[1]));
 		Assert.EndsWith("GO cue|fail", Sounds());
 		Assert.Empty(m_race.ShownLabels());
 		Assert.True(m_race.m_player.STUMBLE);
