@@ -53,6 +53,7 @@ namespace UnityEngine
 	public class Component
 	{
 		internal bool m_awoken, m_live, m_begun;
+		static Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
 
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
@@ -72,7 +73,9 @@ namespace UnityEngine
 		/// <summary>Calls the method of that name, private ones too, as Unity's messages do.</summary>
 		internal void Send(string message, params object[] args)
 		{
-			MethodInfo method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			MethodInfo method;
+			if (!s_methods.TryGetValue((GetType(), message), out method))
+				s_methods[(GetType(), message)] = method = GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
 			if (method != null)
 				method.Invoke(this, args);
 		}
