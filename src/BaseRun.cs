@@ -64,9 +64,11 @@ public class BaseRun : MonoBehaviour {
 	float m_timeOfLastFrame=-1;
 	string m_jumpSequence = string.Empty;
 	public int m_totalHurdle = 7;
+	int m_hurdlesAtStart;
 	// Use this for initialization
 	void Awake () {
 		m_start = transform.position;
+		m_hurdlesAtStart = m_totalHurdle;
 		m_last = DateTime.Now;
 		Reset ();
 	}
@@ -86,6 +88,11 @@ public class BaseRun : MonoBehaviour {
 		m_numHits = 0;
 		m_boost = 0;
 		m_booster = false;
+		m_incrementSpeed = 0;
+		m_stumble = false;
+		m_jumpSequence = string.Empty;
+		m_timeReported = false;
+		m_totalHurdle = m_hurdlesAtStart;
 
 		if( m_buttonManager!=null )
 			m_buttonManager.DeactivateButtons ();

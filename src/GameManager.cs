@@ -36,7 +36,8 @@ public class GameManager : MonoBehaviour {
 
 	/// <summary>
 	/// Stops the countdown and begins it anew (its OnEnable draws a new time), and puts every runner
-	/// and hurdle bar back on its mark. The AI ids are shuffled before the AI runners take new ones.
+	/// and hurdle bar back on its mark, with the finish times cleared and the results hidden. The AI
+	/// ids are shuffled before the AI runners take new ones.
 	/// </summary>
 	public void FalseStart()
 	{
@@ -44,6 +45,8 @@ public class GameManager : MonoBehaviour {
 		m_text.STATE = StartText.INITIAL_STATE.STAND;
 		m_text.gameObject.SetActive(false);
 		m_text.gameObject.SetActive(true);
+		m_timeList.Clear();
+		m_resultPanel.SetActive(false);
 		m_aiManager.Shuffle();
 		foreach (BaseRun runner in m_runners)
 		{

@@ -119,7 +119,7 @@ public class RaceTests
 	}
 
 	[Fact]
-	public void StartOrBoostBeforeGo_StartsTheRaceOver()
+	public void StartOrBoostBeforeGo_StartsTheRaceOver_AndARestartForgetsTheLastRace()
 	{
 		Assert.True(RunUntil(() => m_race.m_countdown.STATE == StartText.INITIAL_STATE.GET_SET, 4));
 		Assert.Null(m_race.Do("start"));
@@ -138,6 +138,19 @@ public class RaceTests
 		m_race.Do("boost1");
 		m_race.Do("boost2");
 		Assert.Equal(StartText.INITIAL_STATE.STAND, m_race.m_countdown.STATE);
+
+		StartAfterGo();
+		TapInOrder();
+		Assert.True(RunUntil(() => m_race.m_results.activeSelf));
+		GameManager.m_manager.FalseStart();
+		Assert.Empty(GameManager.m_manager.m_timeList);
+		Assert.False(m_race.m_results.activeSelf);
+		StartAfterGo();
+		Assert.Equal(3, m_race.ShownLabels().Count());
+		m_race.Do("wait 1");
+		Assert.InRange(m_race.m_player.transform.position.z, 4.9f, 5.1f);
+		TapInOrder();
+		Assert.True(RunUntil(() => m_race.ShownLabels().Any(), 5));
 	}
 
 	[Fact]
