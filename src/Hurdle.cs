@@ -30,10 +30,9 @@ public class Hurdle : MonoBehaviour {
 		BaseRun move = other.gameObject.GetComponent<BaseRun>();
 		if(move!=null && m_stumble)
 		{
-			Vector3 rot = new Vector3(90,0,0);
 			GetComponent<BoxCollider>().enabled = false;
 			Quaternion val = Quaternion.identity;
-			val.eulerAngles = rot;
+			val.eulerAngles = new Vector3(90,0,0);
 			transform.rotation = val;
 		}
 	}

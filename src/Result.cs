@@ -16,7 +16,6 @@ public class Result : MonoBehaviour {
 	/// </summary>
 	void OnEnable()
 	{
-		int index = 1;
 		for(int i=0;i<GameManager.m_manager.m_timeList.Count && ( i<m_names.Length && i<m_times.Length );i++)
 		{
 			// An entry without an AI is the player, shown as "You".
@@ -24,7 +23,6 @@ public class Result : MonoBehaviour {
 			{
 				
 				m_names[i].text = GameManager.m_manager.m_timeList[i].m_name;
-				index++;
 			}
 			else 
 				m_names[i].text = "You";

@@ -7,8 +7,7 @@ public class RunCamera : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		// The camera sits at the racer's position minus m_distance.
-		Vector3 diff = m_racer.transform.position - m_distance;
-		transform.position = diff;
+		transform.position = m_racer.transform.position - m_distance;
 		m_lookAt = m_racer.transform.position - transform.position;
 		m_lookAt.Normalize ();
 		// The rotation is set once here and never updated.
@@ -20,8 +19,7 @@ public class RunCamera : MonoBehaviour {
 	/// </summary>
 	void LateUpdate()
 	{
-		Vector3 diff = m_racer.transform.position-m_distance;
-		transform.position = diff;
+		transform.position = m_racer.transform.position-m_distance;
 	}
 
 }
