@@ -149,9 +149,9 @@ public class BaseRun : MonoBehaviour {
 	/// Collects three button labels, then judges and clears them. Only "abc" or "123" triggers a
 	/// jump, and the match is case-sensitive.
 	/// </summary>
-	public void JumpSequence(Text a_id)
+	public void JumpSequence(Text a_buttonText)
 	{
-        m_jumpSequence += a_id.text;
+        m_jumpSequence += a_buttonText.text;
         if (m_jumpSequence.Length == 3)
         {
             if (m_jumpSequence.Equals("abc") || m_jumpSequence.Equals("123"))
@@ -483,27 +483,27 @@ public class BaseRun : MonoBehaviour {
 	{
 		int mins = (int)(a_time/60);
 		int secs = (int)((a_time - mins*60)/60);
-		int msecs = (int)((a_time - mins * 60)-(secs*60));
+		int seconds = (int)((a_time - mins * 60)-(secs*60));
 		int mSec = (int)((a_time-Mathf.Floor(a_time))*1000);
-		string t_minStr = string.Empty;
+		string t_secsStr = string.Empty;
 		if(secs>=10)
 		{
-			t_minStr = secs.ToString();
+			t_secsStr = secs.ToString();
 		}
 		else
 		{
-			t_minStr = "0"+secs.ToString();
+			t_secsStr = "0"+secs.ToString();
 		}
 		
-		string t_secStr = string.Empty;
+		string t_secondsStr = string.Empty;
 		
-		if(msecs>=10)
+		if(seconds>=10)
 		{
-			t_secStr = msecs.ToString();
+			t_secondsStr = seconds.ToString();
 		}
 		else
 		{
-			t_secStr = "0"+msecs.ToString();
+			t_secondsStr = "0"+seconds.ToString();
 		}
 		
 		string msec=string.Empty;
@@ -520,7 +520,7 @@ public class BaseRun : MonoBehaviour {
 		{
 			msec = "00"+mSec;
 		}
-		return mins.ToString()+":"+t_minStr+":"+t_secStr+":"+msec;
+		return mins.ToString()+":"+t_secsStr+":"+t_secondsStr+":"+msec;
 	}
 
 	public bool STUMBLE
