@@ -7,8 +7,8 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of shared/JOBS.md, through the race scene that the example builds and drives,
-/// then the rules the jobs rest on. The stand-in holds one scene at a time, so all the tests are in
+/// One test for each part of play, through the race scene that the example builds and drives,
+/// then the rules that play rests on. The stand-in holds one scene at a time, so all the tests are in
 /// this one class, which xunit runs one test after another.
 /// </summary>
 public class RaceTests
